@@ -27,53 +27,22 @@ public class AgeText : MonoBehaviour  {
         {
             transform.GetComponent<Text>().text = "في أي عام ولدت؟";
         }
-        if (Application.systemLanguage == SystemLanguage.Basque)
-        {
-            // Assigning string.Empty clears the label, so this language and the others set the
-            // same way show no question. Deleting such a block would leave the English default in
-            // place.
-            transform.GetComponent<Text>().text = string.Empty;
-        }
-        if (Application.systemLanguage == SystemLanguage.Belarusian)
-        {
-            transform.GetComponent<Text>().text = string.Empty;
-        }
         if (Application.systemLanguage == SystemLanguage.Bulgarian)
         {
             transform.GetComponent<Text>().text = "Кога си роден?";
-        }
-        if (Application.systemLanguage == SystemLanguage.Catalan)
-        {
-            transform.GetComponent<Text>().text = string.Empty;
         }
         if (Application.systemLanguage == SystemLanguage.Chinese)
         {
             transform.GetComponent<Text>().text = "你是哪一年出生的？";
         }
-        if (Application.systemLanguage == SystemLanguage.Czech)
-        {
-            transform.GetComponent<Text>().text = string.Empty;
-        }
         if (Application.systemLanguage == SystemLanguage.Danish)
         {
             transform.GetComponent<Text>().text = "Hvornår er du født?";
-        }
-        if (Application.systemLanguage == SystemLanguage.Dutch)
-        {
-            transform.GetComponent<Text>().text = string.Empty;
         }
         // This repeats the default set above, so removing this block changes nothing.
         if (Application.systemLanguage == SystemLanguage.English)
         {
             transform.GetComponent<Text>().text = "What year were you born in?";
-        }
-        if (Application.systemLanguage == SystemLanguage.Estonian)
-        {
-            transform.GetComponent<Text>().text = string.Empty;
-        }
-        if (Application.systemLanguage == SystemLanguage.Faroese)
-        {
-            transform.GetComponent<Text>().text = string.Empty;
         }
         if (Application.systemLanguage == SystemLanguage.Finnish)
         {
@@ -99,10 +68,6 @@ public class AgeText : MonoBehaviour  {
         {
             transform.GetComponent<Text>().text = "Melyik évben születtél?";
         }
-        if (Application.systemLanguage == SystemLanguage.Icelandic)
-        {
-            transform.GetComponent<Text>().text = string.Empty;
-        }
         if (Application.systemLanguage == SystemLanguage.Indonesian)
         {
             transform.GetComponent<Text>().text = "Kapan kamu dilahirkan?";
@@ -119,14 +84,6 @@ public class AgeText : MonoBehaviour  {
         {
             transform.GetComponent<Text>().text = "당신은 몇년생이세요";
         }
-        if (Application.systemLanguage == SystemLanguage.Latvian)
-        {
-            transform.GetComponent<Text>().text = string.Empty;
-        }
-        if (Application.systemLanguage == SystemLanguage.Lithuanian)
-        {
-            transform.GetComponent<Text>().text = string.Empty;
-        }
         if (Application.systemLanguage == SystemLanguage.Norwegian)
         {
             transform.GetComponent<Text>().text = "Hvilket år ble du født?";
@@ -139,25 +96,9 @@ public class AgeText : MonoBehaviour  {
         {
             transform.GetComponent<Text>().text = "Em que ano você nasceu?";
         }
-        if (Application.systemLanguage == SystemLanguage.Romanian)
-        {
-            transform.GetComponent<Text>().text = string.Empty;
-        }
         if (Application.systemLanguage == SystemLanguage.Russian)
         {
             transform.GetComponent<Text>().text = "В каком году вы родились?";
-        }
-        if (Application.systemLanguage == SystemLanguage.SerboCroatian)
-        {
-            transform.GetComponent<Text>().text = string.Empty;
-        }
-        if (Application.systemLanguage == SystemLanguage.Slovak)
-        {
-            transform.GetComponent<Text>().text = string.Empty;
-        }
-        if (Application.systemLanguage == SystemLanguage.Slovenian)
-        {
-            transform.GetComponent<Text>().text = string.Empty;
         }
         if (Application.systemLanguage == SystemLanguage.Spanish)
         {

@@ -138,7 +138,7 @@ public class MenuManager : MonoBehaviour
 			{
 				anim.CrossFade("Talk");
 			}
-			else if (mic.state == VoiceStates.stopped)
+			else if (mic.state == VoiceStates.idle)
 			{
 				if (anim.IsPlaying("Talk"))
 				{
@@ -1260,7 +1260,7 @@ public class MenuManager : MonoBehaviour
 			else
 			{
 				lastRender[ID].enabled = false;
-				if (render == cucumberRender)
+				if (lastRender[ID] == cucumberRender)
 				{
 					cucumberRender.transform.GetChild(0).GetComponent<Renderer>().enabled = false;
 				}

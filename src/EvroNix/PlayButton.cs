@@ -57,13 +57,13 @@ namespace EvroNix
                 var fwww = KCWeb.Instance;
                 fwww.retrieveText(url, form, 5f, 15f, true);
 
-                // Checks once per frame until the request's status turns false, then releases the
+                // Checks once per frame until the request's status turns true, then releases the
                 // shared KCWeb instance. The coroutine belongs to this component, so disabling it
                 // stops the loop before destroyInstance.
                 do
                 {
                     yield return null;
-                    if (!fwww.status) break; 
+                    if (fwww.status) break; 
                 } while (true);
 
 
