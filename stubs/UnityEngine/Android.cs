@@ -9,7 +9,6 @@ namespace UnityEngine;
 
 public class JavaCall
 {
-    public string className;
     public string method;
     public object[] args;
 }
@@ -20,13 +19,13 @@ public class AndroidJavaObject
     static long s_NextHandle;
     internal static readonly Dictionary<IntPtr, string> s_Classes = new();
 
-    internal readonly string m_ClassName;
-    readonly IntPtr m_Object = new IntPtr(++s_NextHandle), m_Class = new IntPtr(++s_NextHandle);
+    readonly string m_ClassName;
+    readonly IntPtr m_Object = new IntPtr(++s_NextHandle);
 
-    public AndroidJavaObject(string className, params object[] args)
+    internal AndroidJavaObject(string className)
     {
         m_ClassName = className;
-        s_Classes[m_Object] = s_Classes[m_Class] = className;
+        s_Classes[m_Object] = className;
     }
 
     public void Call(string methodName, params object[] args) => Record(m_ClassName, methodName, args);
@@ -34,26 +33,25 @@ public class AndroidJavaObject
     public void CallStatic(string methodName, params object[] args) => Record(m_ClassName, methodName, args);
     public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) => Result<ReturnType>(methodName, args);
     public IntPtr GetRawObject() => m_Object;
-    public IntPtr GetRawClass() => m_Class;
+    // The class is not needed: AndroidJNI.GetMethodID ignores it.
+    public IntPtr GetRawClass() => IntPtr.Zero;
 
     ReturnType Result<ReturnType>(string methodName, object[] args)
     {
         Record(m_ClassName, methodName, args);
-        if (typeof(ReturnType) == typeof(AndroidJavaClass)) return (ReturnType)(object)new AndroidJavaClass(m_ClassName);
-        if (typeof(ReturnType) == typeof(AndroidJavaObject)) return (ReturnType)(object)new AndroidJavaObject(m_ClassName);
-        return typeof(ReturnType) == typeof(string) ? (ReturnType)(object)"" : default(ReturnType);
+        return typeof(ReturnType) == typeof(AndroidJavaObject) ? (ReturnType)(object)new AndroidJavaObject(m_ClassName) : default(ReturnType);
     }
 
     // Adds the call to calls and prints it as [java] className.method(arg1, arg2, ...).
     internal static void Record(string className, string method, object[] args)
     {
         args = args ?? new object[0];
-        calls.Add(new JavaCall { className = className, method = method, args = args });
+        calls.Add(new JavaCall { method = method, args = args });
         Host.Print("[java] " + className + "." + method + "(" + string.Join(", ", args.Select(Show)) + ")");
     }
 
     static string Show(object a) => a == null ? "null" : a is bool b ? (b ? "true" : "false")
-        : a is AndroidJavaObject o ? o.m_ClassName : a is IFormattable f ? f.ToString(null, CultureInfo.InvariantCulture) : a.ToString();
+        : a is IFormattable f ? f.ToString(null, CultureInfo.InvariantCulture) : a.ToString();
 }
 
 public class AndroidJavaClass : AndroidJavaObject
@@ -85,10 +83,11 @@ public static class AndroidJNI
         return id;
     }
 
+    // Recorded under the object's class; the result is not used.
     public static IntPtr CallObjectMethod(IntPtr obj, IntPtr methodID, jvalue[] args)
     {
-        string className = AndroidJavaObject.s_Classes.TryGetValue(obj, out string c) ? c : "?";
-        AndroidJavaObject.Record(className, s_Methods.TryGetValue(methodID, out string m) ? m : "?", args.Select(v => v.m_Value).ToArray());
-        return new AndroidJavaObject(className).GetRawObject();
+        AndroidJavaObject.Record(AndroidJavaObject.s_Classes.TryGetValue(obj, out string c) ? c : "?",
+            s_Methods.TryGetValue(methodID, out string m) ? m : "?", args.Select(v => v.m_Value).ToArray());
+        return IntPtr.Zero;
     }
 }

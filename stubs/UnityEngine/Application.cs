@@ -43,7 +43,6 @@ public static class Time
     public static float deltaTime => 1f / Host.frameRate;
     public static float time => (float)Host.clock;
     public static float realtimeSinceStartup => (float)Host.clock;
-    public static int frameCount => Host.frames;
 }
 
 public static class PlayerPrefs
@@ -57,22 +56,17 @@ public static class PlayerPrefs
     public static float GetFloat(string key, float defaultValue = 0f) => values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
     public static void SetString(string key, string value) => values[key] = value ?? "";
     public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
-    public static bool HasKey(string key) => values.ContainsKey(key);
-    public static void DeleteKey(string key) => values.Remove(key);
-    public static void DeleteAll() => values.Clear();
     public static void Save() { }
 }
 
 public static class Debug
 {
-    public static void Log(object message) => Host.Print(message == null ? "Null" : message.ToString());
-    public static void LogWarning(object message) => Log(message);
-    public static void LogError(object message) => Log(message);
+    public static void Log(string message) => Host.Print(message);
 }
 
 public enum DeviceType { Unknown, Handheld, Console, Desktop }
 
-public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
 public enum SystemLanguage
 {

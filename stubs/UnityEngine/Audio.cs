@@ -12,8 +12,6 @@ public class AudioClip : Object
     public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
         new AudioClip { name = name, m_Samples = lengthSamples, m_Frequency = frequency };
 
-    public int samples => m_Samples;
-    public int frequency => m_Frequency;
     public float length => m_Frequency > 0 ? (float)m_Samples / m_Frequency : 0f;
 }
 
@@ -54,8 +52,6 @@ public static class Microphone
     static double m_Start, m_End;
     static bool m_Recording;
 
-    public static string[] devices => new[] { "Built-in Microphone" };
-
     public static AudioClip Start(string deviceName, bool loop, int lengthSec, int frequency)
     {
         m_Clip = AudioClip.Create("Microphone", lengthSec * frequency, 1, frequency, false);
@@ -70,11 +66,9 @@ public static class Microphone
         m_Recording = false;
     }
 
-    public static bool IsRecording(string deviceName) => m_Recording;
-
     // The samples recorded since Start on the game clock, capped at the clip's length (after End: as at End).
     public static int GetPosition(string deviceName) => m_Clip == null ? 0
-        : (int)Math.Min(m_Clip.samples, Math.Floor(((m_Recording ? Host.clock : m_End) - m_Start) * m_Clip.frequency + 1e-6));
+        : (int)Math.Min(m_Clip.m_Samples, Math.Floor(((m_Recording ? Host.clock : m_End) - m_Start) * m_Clip.m_Frequency + 1e-6));
 
     internal static void Defaults() { m_Clip = null; m_Recording = false; }
 }
@@ -86,7 +80,6 @@ public class AnimationClip : Object
 
 public class AnimationState
 {
-    public string name;
     public AnimationClip clip;
     public float length => clip != null ? clip.length : 0f;
 }
@@ -97,7 +90,7 @@ public class Animation : Behaviour
     string m_Current;
     double m_Start;
 
-    public void AddClip(AnimationClip clip, string newName) => m_States[newName] = new AnimationState { name = newName, clip = clip };
+    public void AddClip(AnimationClip clip, string newName) => m_States[newName] = new AnimationState { clip = clip };
     public AnimationState this[string name] => m_States.TryGetValue(name, out AnimationState s) ? s : null;
 
     // The clip playing now, until its length has passed on the game clock; null when none.

@@ -17,7 +17,7 @@ public static class Host
     internal static Scene active;
     internal static readonly List<GameObject> objects = new();
     static readonly List<MonoBehaviour> behaviours = new(), pending = new List<MonoBehaviour>();
-    static readonly List<Object> doomed = new();
+    static readonly List<GameObject> doomed = new();
     static readonly List<Coroutine> routines = new();
     static readonly Dictionary<string, Action> scenes = new();
     static readonly List<string> sceneOrder = new();
@@ -93,17 +93,17 @@ public static class Host
         {
             if (b.m_Destroyed || !b.m_Live || b.m_Started) continue;
             b.m_Started = true;
-            if (Call(b, "Start") is IEnumerator e) StartCoroutine(b, e, null);
+            if (Call(b, "Start") is IEnumerator e) StartCoroutine(b, e);
         }
         Each("Update");
         foreach (Coroutine co in routines.ToArray())
-            if (!co.m_Done && co.m_Child == null && co.m_Frame < frames && !Waiting(co)) Resume(co);
+            if (!co.m_Done && co.m_Child == null && co.m_Frame < frames && clock + Eps >= co.m_Wake) Resume(co);
         Each("OnGUI");
         while (doomed.Count > 0)
         {
-            Object[] batch = doomed.ToArray();
+            GameObject[] batch = doomed.ToArray();
             doomed.Clear();
-            foreach (Object o in batch) DestroyNow(o);
+            foreach (GameObject g in batch) DestroyNow(g);
         }
         clock += Time.deltaTime;
         frames++;
@@ -183,22 +183,21 @@ public static class Host
             if (b.m_Destroyed) continue;
             if (on && b.m_Released && !b.m_Awoken) Awaken(b);
             else Refresh(b);
-            if (!on) StopRoutines(b, r => true);
+            if (!on) StopRoutines(b);
         }
         foreach (Transform t in g.transform.m_Children.ToArray())
             if (t.m_GameObject.m_Active) UpdateActivation(t.m_GameObject);
     }
 
-    internal static void QueueDestroy(Object o) { if (o) doomed.Add(o); }
+    internal static void QueueDestroy(GameObject g) { if (g) doomed.Add(g); }
 
-    // OnDisable, then OnDestroy; a GameObject goes with its children, a component alone.
-    internal static void DestroyNow(Object o)
+    // With its children: OnDisable, then OnDestroy.
+    internal static void DestroyNow(GameObject g)
     {
-        if (!o) return;
-        if (o is Transform) return;
+        if (!g) return;
         List<GameObject> tree = new();
-        if (o is GameObject g) CollectTree(g, tree);
-        List<Component> parts = o is Component c ? new List<Component> { c } : tree.SelectMany(x => x.m_Components).ToList();
+        CollectTree(g, tree);
+        List<Component> parts = tree.SelectMany(x => x.m_Components).ToList();
         foreach (MonoBehaviour b in parts.OfType<MonoBehaviour>())
             if (b.m_Live) { b.m_Live = false; Call(b, "OnDisable"); }
         foreach (MonoBehaviour b in parts.OfType<MonoBehaviour>())
@@ -206,17 +205,15 @@ public static class Host
         foreach (Component part in parts)
         {
             part.m_Destroyed = true;
-            if (o is Component) part.gameObject.m_Components.Remove(part);
             if (part is MonoBehaviour b)
             {
-                StopRoutines(b, r => true);
+                StopRoutines(b);
                 behaviours.Remove(b);
                 pending.Remove(b);
             }
         }
         foreach (GameObject x in tree) { x.m_Destroyed = true; objects.Remove(x); }
-        o.m_Destroyed = true;
-        if (o is GameObject root) root.transform.m_Parent?.m_Children.Remove(root.transform);
+        g.transform.m_Parent?.m_Children.Remove(g.transform);
     }
 
     static void CollectTree(GameObject g, List<GameObject> tree)
@@ -227,30 +224,22 @@ public static class Host
 
     // ---------------------------------------------------------------- finding and copying
 
-    // Objects and components of the type on active objects.
+    // Components of the type on active objects.
     internal static List<Object> FindAll(Type type)
     {
         List<Object> found = new();
         foreach (GameObject g in objects)
-        {
-            if (g.m_Destroyed || !g.activeInHierarchy) continue;
-            if (type.IsInstanceOfType(g)) found.Add(g);
-            found.AddRange(g.m_Components.Where(type.IsInstanceOfType));
-        }
+            if (!g.m_Destroyed && g.activeInHierarchy) found.AddRange(g.m_Components.Where(type.IsInstanceOfType));
         return found;
     }
 
-    internal static Object Instantiate(Object original)
+    internal static GameObject Instantiate(GameObject original)
     {
         if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
-        if (original is GameObject g) return CloneTree(g, null);
-        if (original is Component c) return CloneTree(c.gameObject, null).m_Components[c.gameObject.m_Components.IndexOf(c)];
-        Object o = original.CloneObject();
-        o.name = original.name + "(Clone)";
-        return o;
+        return CloneTree(original, null);
     }
 
-    // A copy with the children and components (fields copied as they are, references not remapped).
+    // A copy with the children and components.
     static GameObject CloneTree(GameObject src, Transform parent)
     {
         GameObject g = new GameObject(parent == null ? src.name + "(Clone)" : src.name) { m_Active = src.m_Active, tag = src.tag };
@@ -262,12 +251,7 @@ public static class Host
         t.m_Parent = parent;
         parent?.m_Children.Add(t);
         foreach (Component c in src.m_Components.ToArray())
-        {
-            if (c is Transform) continue;
-            Component k = (Component)c.CloneObject();
-            k.Bind(g);
-            k.OnCloned();
-        }
+            if (!(c is Transform)) c.CloneTo(g);
         foreach (Transform child in st.m_Children.ToArray()) CloneTree(child.m_GameObject, t);
         return g;
     }
@@ -326,7 +310,7 @@ public static class Host
             Print("[error] Coroutine '" + method + "' couldn't be started!");
             return null;
         }
-        return CanStart(b) && Invoke(b, m, args) is IEnumerator e ? StartCoroutine(b, e, method) : null;
+        return CanStart(b) && Invoke(b, m, args) is IEnumerator e ? StartCoroutine(b, e) : null;
     }
 
     static bool CanStart(MonoBehaviour b)
@@ -338,10 +322,10 @@ public static class Host
     }
 
     // Runs at once to the first yield.
-    internal static Coroutine StartCoroutine(MonoBehaviour b, IEnumerator routine, string method)
+    internal static Coroutine StartCoroutine(MonoBehaviour b, IEnumerator routine)
     {
         if (routine == null || !CanStart(b)) return null;
-        Coroutine co = new Coroutine { m_Owner = b, m_Routine = routine, m_Method = method };
+        Coroutine co = new Coroutine { m_Owner = b, m_Routine = routine };
         b.m_Routines.Add(co);
         routines.Add(co);
         Resume(co);
@@ -363,27 +347,19 @@ public static class Host
             if (p != null && !p.m_Done && p.m_Child == co) { p.m_Child = null; Resume(p); }
             return;
         }
+        // WaitForSeconds: until then on the game clock; a nested routine or Coroutine: until it ends; anything
+        // else (null, a WWW, which is done when made): the next frame.
         object y = co.m_Routine.Current;
         co.m_Frame = inFrame ? frames : frames - 1;
-        co.m_Wait = y;
+        co.m_Wake = y is WaitForSeconds w ? clock + w.m_Seconds : 0;
         co.m_Child = null;
-        if (y is WaitForSeconds w) co.m_Wake = clock + w.m_Seconds;
-        else if (y is IEnumerator nested && !(y is CustomYieldInstruction)) y = StartCoroutine(co.m_Owner, nested, null);
+        if (y is IEnumerator nested) y = StartCoroutine(co.m_Owner, nested);
         if (y is Coroutine c && !c.m_Done) { co.m_Child = c; c.m_Parent = co; }
     }
 
-    // null: the next frame; WaitForSeconds: game time; WWW and other custom instructions: until done.
-    static bool Waiting(Coroutine co)
+    internal static void StopRoutines(MonoBehaviour b)
     {
-        if (co.m_Wait is WaitForSeconds) return clock + Eps < co.m_Wake;
-        if (!(co.m_Wait is CustomYieldInstruction cy)) return false;
-        try { return cy.keepWaiting; }
-        catch (Exception e) { Report(e); StopRoutines(co.m_Owner, r => r == co); return true; }
-    }
-
-    internal static void StopRoutines(MonoBehaviour b, Func<Coroutine, bool> which)
-    {
-        foreach (Coroutine co in b.m_Routines.Where(which).ToArray())
+        foreach (Coroutine co in b.m_Routines.ToArray())
         {
             co.m_Done = true;
             b.m_Routines.Remove(co);
@@ -392,30 +368,18 @@ public static class Host
     }
 }
 
-public class YieldInstruction { }
-
-public sealed class Coroutine : YieldInstruction
+public sealed class Coroutine
 {
     internal MonoBehaviour m_Owner;
     internal IEnumerator m_Routine;
-    internal string m_Method;
     internal bool m_Done;
     internal int m_Frame;
     internal double m_Wake;
-    internal object m_Wait;
     internal Coroutine m_Child, m_Parent;
 }
 
-public sealed class WaitForSeconds : YieldInstruction
+public sealed class WaitForSeconds
 {
     internal float m_Seconds;
     public WaitForSeconds(float seconds) { m_Seconds = seconds; }
-}
-
-public abstract class CustomYieldInstruction : IEnumerator
-{
-    public abstract bool keepWaiting { get; }
-    public object Current => null;
-    public bool MoveNext() => keepWaiting;
-    public void Reset() { }
 }

@@ -6,15 +6,16 @@ namespace UnityEngine;
 public static class Input
 {
     public static Vector3 mousePosition;
-    // mouseHeld: GetMouseButton(0). mouseUp: GetMouseButtonUp(0), cleared after one frame.
+    // mouseHeld: GetMouseButton(0). mouseUp: GetMouseButtonUp(0), cleared after one frame. (The scripts ask only
+    // about button 0.)
     public static bool mouseHeld, mouseUp;
     // Not cleared by the engine.
     public static Touch[] touches = new Touch[0];
     // GetKeyUp(k); cleared after one frame.
     public static List<KeyCode> keysUp = new();
 
-    public static bool GetMouseButton(int button) => button == 0 && mouseHeld;
-    public static bool GetMouseButtonUp(int button) => button == 0 && mouseUp;
+    public static bool GetMouseButton(int button) => mouseHeld;
+    public static bool GetMouseButtonUp(int button) => mouseUp;
     public static bool GetKeyUp(KeyCode key) => keysUp.Contains(key);
 
     internal static void Defaults()

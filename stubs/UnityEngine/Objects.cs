@@ -8,39 +8,24 @@ namespace UnityEngine;
 
 public class Object
 {
-    static int nextId;
-    internal int m_Id = ++nextId;
     internal bool m_Destroyed;
     string m_Name = "";
 
     public virtual string name { get => m_Name; set => m_Name = value; }
-    public override string ToString() => name + " (" + GetType().FullName + ")";
     public override bool Equals(object other) => ReferenceEquals(this, other);
-    public override int GetHashCode() => m_Id;
+    public override int GetHashCode() => base.GetHashCode();
 
     // A destroyed object, like null, is false and equals null.
     public static implicit operator bool(Object o) => !ReferenceEquals(o, null) && !o.m_Destroyed;
     public static bool operator ==(Object a, Object b) => !a || !b ? !a && !b : ReferenceEquals(a, b);
     public static bool operator !=(Object a, Object b) => !(a == b);
 
-    public static void Destroy(Object obj) => Host.QueueDestroy(obj);
-    public static void DontDestroyOnLoad(Object target)
-    {
-        GameObject g = target as GameObject ?? (target as Component)?.gameObject;
-        if (g != null) g.m_Keep = true;
-    }
-    public static Object Instantiate(Object original) => Host.Instantiate(original);
-    public static T Instantiate<T>(T original) where T : Object => (T)Host.Instantiate(original);
+    // The scripts destroy, keep and copy only game objects.
+    public static void Destroy(GameObject obj) => Host.QueueDestroy(obj);
+    public static void DontDestroyOnLoad(GameObject target) => target.m_Keep = true;
+    public static GameObject Instantiate(GameObject original) => Host.Instantiate(original);
     public static Object FindObjectOfType(Type type) => Host.FindAll(type).FirstOrDefault();
-    public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
     public static Object[] FindObjectsOfType(Type type) => Host.FindAll(type).ToArray();
-
-    internal virtual Object CloneObject()
-    {
-        Object o = (Object)MemberwiseClone();
-        o.m_Id = ++nextId;
-        return o;
-    }
 }
 
 public sealed class GameObject : Object
@@ -50,7 +35,6 @@ public sealed class GameObject : Object
     internal bool m_Active = true, m_Keep;
     public string tag = "Untagged";
 
-    public GameObject() : this("New Game Object") { }
     public GameObject(string name)
     {
         this.name = name;
@@ -64,7 +48,6 @@ public sealed class GameObject : Object
     }
 
     public Transform transform => m_Transform;
-    public GameObject gameObject => this;
     public bool activeSelf => m_Active;
     public bool activeInHierarchy => m_Active && (m_Transform.m_Parent == null || m_Transform.m_Parent.m_GameObject.activeInHierarchy);
 
@@ -105,8 +88,8 @@ public sealed class GameObject : Object
     public Component GetComponent(Type type) => m_Components.FirstOrDefault(type.IsInstanceOfType);
     public T[] GetComponents<T>() => m_Components.OfType<T>().ToArray();
     // Self first, then the children; active objects only unless includeInactive.
-    public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-    public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+    public T GetComponentInChildren<T>() => GetComponentsInChildren<T>(false).FirstOrDefault();
+    public T[] GetComponentsInChildren<T>(bool includeInactive)
     {
         List<T> found = new();
         if (includeInactive || activeInHierarchy) Collect(this, includeInactive, found);
@@ -139,16 +122,13 @@ public class Component : Object
     internal GameObject m_GameObject;
 
     public GameObject gameObject => m_GameObject;
-    public Transform transform => m_GameObject?.m_Transform;
-    public override string name { get => m_GameObject != null ? m_GameObject.name : base.name; set { if (m_GameObject != null) m_GameObject.name = value; else base.name = value; } }
-    public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
+    public Transform transform => m_GameObject.m_Transform;
+    public override string name => m_GameObject.name;
+    public string tag => m_GameObject.tag;
 
     public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-    public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
-    public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
-    public T GetComponentInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentInChildren<T>(includeInactive);
-    public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
-    public void SendMessage(string methodName, object value = null) => m_GameObject.SendMessage(methodName, value);
+    public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>();
+    public T[] GetComponentsInChildren<T>(bool includeInactive) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
 
     internal void Bind(GameObject g)
     {
@@ -157,7 +137,13 @@ public class Component : Object
         if (this is MonoBehaviour mb) Host.Register(mb);
     }
 
-    // Gives a field-by-field copy made by Instantiate its own engine state.
+    // A field-by-field copy on g (references not remapped) with its own engine state.
+    internal void CloneTo(GameObject g)
+    {
+        Component k = (Component)MemberwiseClone();
+        k.Bind(g);
+        k.OnCloned();
+    }
     internal virtual void OnCloned() { }
 }
 
@@ -181,23 +167,17 @@ public class MonoBehaviour : Behaviour
     internal bool m_Released, m_Awoken, m_Live, m_Started;
     internal List<Coroutine> m_Routines = new();
 
-    public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine, null);
+    public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
     public Coroutine StartCoroutine(string methodName, object value = null) => Host.StartCoroutine(this, methodName, value);
-    public void StopCoroutine(IEnumerator routine) => Host.StopRoutines(this, c => c.m_Routine == routine);
-    public void StopCoroutine(Coroutine routine) => Host.StopRoutines(this, c => c == routine);
-    public void StopCoroutine(string methodName) => Host.StopRoutines(this, c => c.m_Method == methodName);
-    public void StopAllCoroutines() => Host.StopRoutines(this, c => true);
 
-    internal override Object CloneObject()
+    internal override void OnCloned()
     {
-        MonoBehaviour b = (MonoBehaviour)base.CloneObject();
-        b.m_Released = b.m_Awoken = b.m_Live = b.m_Started = false;
-        b.m_Routines = new List<Coroutine>();
-        return b;
+        m_Released = m_Awoken = m_Live = m_Started = false;
+        m_Routines = new List<Coroutine>();
     }
 }
 
-public class Transform : Component, IEnumerable
+public class Transform : Component
 {
     internal Transform m_Parent;
     internal List<Transform> m_Children = new();
@@ -211,18 +191,14 @@ public class Transform : Component, IEnumerable
         get => m_Parent == null ? localPosition : m_Parent.position + localPosition;
         set => localPosition = m_Parent == null ? value : value - m_Parent.position;
     }
-    public Vector3 eulerAngles
-    {
-        get => new Vector3(Mathf.Repeat(m_Euler.x, 360), Mathf.Repeat(m_Euler.y, 360), Mathf.Repeat(m_Euler.z, 360));
-        set => m_Euler = value;
-    }
-    public Quaternion rotation { get => Quaternion.Euler(m_Euler); set => m_Euler = value.eulerAngles; }
+    public Vector3 eulerAngles => new Vector3(Wrap(m_Euler.x), Wrap(m_Euler.y), Wrap(m_Euler.z));
+    static float Wrap(float a) => Math.Clamp(a - (float)Math.Floor(a / 360) * 360, 0f, 360f);
+    public Quaternion rotation { get => new Quaternion { m_Euler = m_Euler }; set => m_Euler = value.m_Euler; }
     public Vector3 lossyScale => m_Parent == null ? localScale : Vector3.Scale(m_Parent.lossyScale, localScale);
 
     public Transform parent { get => m_Parent; set => SetParent(value, true); }
     public int childCount => m_Children.Count;
     public Transform GetChild(int index) => m_Children[index];
-    public Transform Find(string n) => m_Children.FirstOrDefault(c => c.name == n);
 
     public void SetParent(Transform p) => SetParent(p, true);
     // Keeping the world position also keeps the world scale, as Unity does.
@@ -244,32 +220,23 @@ public class Transform : Component, IEnumerable
         if (wasActive != m_GameObject.activeInHierarchy) Host.UpdateActivation(m_GameObject);
     }
 
-    // Both add to eulerAngles.
+    // Adds to eulerAngles.
     public void Rotate(float xAngle, float yAngle, float zAngle) => m_Euler += new Vector3(xAngle, yAngle, zAngle);
-    public void Rotate(Vector3 axis, float angle) => m_Euler += axis * angle;
-
-    public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
 }
 
 public class RectTransform : Transform { }
 
-public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
+public enum PrimitiveType { Cube, Plane, Quad }
 
-[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+public sealed class HideInInspector : Attribute { }
 public sealed class SpaceAttribute : Attribute
 {
-    public readonly float height;
-    public SpaceAttribute(float height = 8) { this.height = height; }
+    public SpaceAttribute(float height) { }
 }
-[AttributeUsage(AttributeTargets.Field)]
 public sealed class RangeAttribute : Attribute
 {
-    public readonly float min, max;
-    public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+    public RangeAttribute(float min, float max) { }
 }
-[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 public sealed class RequireComponent : Attribute
 {
     internal Type m_Type;

@@ -25,7 +25,6 @@ public class Renderer : Component
             m_Materials[0] = value;
         }
     }
-    public Material sharedMaterial { get => material; set => material = value; }
 
     internal override void OnCloned() => m_Materials = (Material[])m_Materials.Clone();
 }
@@ -55,53 +54,32 @@ public class Material : Object
     public Texture GetTexture(string name) => textures.TryGetValue(name, out Texture t) ? t : null;
     public void SetFloat(string name, float value) => floats[name] = value;
     public float GetFloat(string name) => floats.TryGetValue(name, out float f) ? f : 0f;
-
-    internal override Object CloneObject()
-    {
-        Material m = (Material)base.CloneObject();
-        m.colors = new Dictionary<string, Color>(colors);
-        m.textures = new Dictionary<string, Texture>(textures);
-        m.floats = new Dictionary<string, float>(floats);
-        return m;
-    }
 }
 
-public enum TextureFormat { ARGB32 = 5, RGBA32 = 4, RGB24 = 3 }
+public enum TextureFormat { ARGB32 }
 
-public class Texture : Object
-{
-    public virtual int width => 0;
-    public virtual int height => 0;
-}
+public class Texture : Object { }
 
 public class Texture2D : Texture
 {
-    readonly int m_Width, m_Height;
-    Color[] m_Pixels;
+    readonly Color[] m_Pixels;
 
-    public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
-    public Texture2D(int width, int height, TextureFormat format, bool mipmap)
+    public Texture2D(int width, int height)
     {
-        m_Width = Math.Max(1, width);
-        m_Height = Math.Max(1, height);
-        m_Pixels = new Color[m_Width * m_Height];
+        this.width = Math.Max(1, width);
+        this.height = Math.Max(1, height);
+        m_Pixels = new Color[this.width * this.height];
     }
+    public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
 
-    public override int width => m_Width;
-    public override int height => m_Height;
+    public int width { get; }
+    public int height { get; }
 
     // Coordinates wrap round: x mod width, y mod height, negative ones too.
-    int Index(int x, int y) => ((y % m_Height + m_Height) % m_Height) * m_Width + (x % m_Width + m_Width) % m_Width;
+    int Index(int x, int y) => ((y % height + height) % height) * width + (x % width + width) % width;
     public Color GetPixel(int x, int y) => m_Pixels[Index(x, y)];
     public void SetPixel(int x, int y, Color color) => m_Pixels[Index(x, y)] = color;
     public void Apply() { }
-
-    internal override Object CloneObject()
-    {
-        Texture2D t = (Texture2D)base.CloneObject();
-        t.m_Pixels = (Color[])m_Pixels.Clone();
-        return t;
-    }
 }
 
 public class Camera : Behaviour
@@ -119,7 +97,7 @@ public class Camera : Behaviour
 
     // Straight ahead (+z) from the camera, one world unit a screen pixel away from the screen's centre.
     public Ray ScreenPointToRay(Vector3 position) =>
-        new Ray(transform.position + new Vector3(position.x - Screen.width / 2f, position.y - Screen.height / 2f, 0), Vector3.forward);
+        new Ray { origin = transform.position + new Vector3(position.x - Screen.width / 2f, position.y - Screen.height / 2f, 0) };
 }
 
 public class ReflectionProbe : Behaviour
@@ -134,14 +112,14 @@ public class ReflectionProbe : Behaviour
 
 public class ParticleSystem : Component { }
 
-public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+public enum ScaleMode { StretchToFill }
 
 public static class GUI
 {
     public static int depth;
     // The texture of the last DrawTexture call.
     public static Texture lastDrawn;
-    public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode = ScaleMode.StretchToFill, bool alphaBlend = true) => lastDrawn = image;
+    public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) => lastDrawn = image;
 }
 
 public static class Screen

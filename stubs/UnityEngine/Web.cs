@@ -19,21 +19,20 @@ public class WWWForm
     public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString(CultureInfo.InvariantCulture));
 }
 
-public class WWW : CustomYieldInstruction
+public class WWW
 {
     static HttpClient s_Web, s_Local;
 
-    public string url;
     public string text = "";
     // null on a 2xx answer, otherwise the status or the failure.
     public string error;
-    public bool isDone;
+    // The request is over when the constructor returns.
+    public bool isDone = true;
 
     public WWW(string url) : this(url, null) { }
     // A POST of the form's fields, form-urlencoded.
     public WWW(string url, WWWForm form)
     {
-        this.url = url;
         string status;
         try
         {
@@ -59,11 +58,8 @@ public class WWW : CustomYieldInstruction
             error = e is System.Threading.Tasks.TaskCanceledException ? "Request timeout" : e.Message;
             status = "failed: " + error;
         }
-        isDone = true;
         Host.Print("[http] " + (form == null ? "GET " : "POST ") + url + " -> " + status);
     }
-
-    public override bool keepWaiting => !isDone;
 
     static HttpClient Client(bool loopback) => loopback
         ? s_Local ?? (s_Local = new HttpClient(new SocketsHttpHandler { UseProxy = false }) { Timeout = TimeSpan.FromSeconds(15) })
