@@ -1213,7 +1213,10 @@ public class MenuManager : MonoBehaviour
 		{
 			// lastRender[ID] holds the one item currently shown in slot ID. Choosing another item
 			// hides the previous one, so each slot shows at most one item.
-			lastRender[ID].enabled = false;
+			if (lastRender[ID] != null)
+			{
+				lastRender[ID].enabled = false;
+			}
 			lastRender[ID] = null;
 		}
 		else
@@ -1237,7 +1240,10 @@ public class MenuManager : MonoBehaviour
 		CharacterReactions(UnityEngine.Random.Range(3, 24));
 		if (ButtonID == subOptionsNumber[stepNumber, optionNumber])
 		{
-			lastRender[ID].enabled = false;
+			if (lastRender[ID] != null)
+			{
+				lastRender[ID].enabled = false;
+			}
 			// The cucumber has a child renderer that must be shown, hidden and coloured together
 			// with it.
 			if (lastRender[ID] == cucumberRender)
@@ -1325,7 +1331,10 @@ public class MenuManager : MonoBehaviour
 		// Option 4 has no remove button here, so any ButtonID counts as a regular choice.
 		if (ButtonID == subOptionsNumber[stepNumber, optionNumber] && optionNumber != 4)
 		{
-			lastRender[ID].enabled = false;
+			if (lastRender[ID] != null)
+			{
+				lastRender[ID].enabled = false;
+			}
 			lastRender[ID] = null;
 		}
 		else

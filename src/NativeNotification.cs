@@ -102,8 +102,12 @@ public class NativeNotification
 		{
 			System.IntPtr methodID = AndroidJNI.GetMethodID(_plugin.GetRawClass(), methodName, signature);
 			// Invoked as an object-returning method and the result is discarded, so the signature
-			// must declare an object return type.
-			AndroidJNI.CallObjectMethod(_plugin.GetRawObject(), methodID, AndroidJNIHelper.CreateJNIArgArray(new object[]{arg}));
+			// must declare an object return type. The argument array and the returned local
+			// reference are released afterwards.
+			object[] args = new object[]{arg};
+			jvalue[] jniArgs = AndroidJNIHelper.CreateJNIArgArray(args);
+			AndroidJNI.DeleteLocalRef(AndroidJNI.CallObjectMethod(_plugin.GetRawObject(), methodID, jniArgs));
+			AndroidJNIHelper.DeleteJNIArgArray(args, jniArgs);
 		}
 		
 		public ReturnType Call<ReturnType>(string methodName, params object[] args)

@@ -113,11 +113,10 @@ public class ReceivedNotification : MonoBehaviour
                             // value.
                             messageText.text = item.messageText.Replace("§", pNotification.value);
                         }
-                        if (item.saveToPlayerPrefs != string.Empty)
+                        // A value that is not an integer is not saved.
+                        int add;
+                        if (item.saveToPlayerPrefs != string.Empty && int.TryParse(pNotification.value, out add))
                         {
-                            // The value must be an integer string or int.Parse throws and the
-                            // coroutine stops before clickedId is reset.
-                            int add = int.Parse(pNotification.value);
                             // With addValue the received amount is added to the stored one (stored
                             // 20, received 5 gives 25); otherwise it overwrites it.
                             if (item.addValue) add += PlayerPrefs.GetInt(item.saveToPlayerPrefs, 0);

@@ -78,9 +78,6 @@ public class qualatraNotification : MonoBehaviour
         }
         // Reset so callers see false until the click has been matched against the current list.
         notificationReceivedAndElaborated = false;
-        // Scheduled notifications are cleared here because setUpNotifications reschedules the
-        // whole list after a match.
-        NativeNotification.CancelAllScheduledNotifications();
         StartCoroutine(OnNotificationClickedWait(notifyId));
     }
     IEnumerator OnNotificationClickedWait(string notifyId)
@@ -145,10 +142,14 @@ public class qualatraNotification : MonoBehaviour
                     _NotificationTempManager[i].enableVibrate.ToString(),
                 passed, app,
                     _NotificationTempManager[i].showtimes.ToString()));
-                // Rescheduling happens inside the loop, so duplicate ids in the list would start
-                // it more than once.
+                // Scheduled notifications are cleared only here, where setUpNotifications
+                // reschedules the whole list; an unknown id leaves them as they are.
+                NativeNotification.CancelAllScheduledNotifications();
+                // setUpNotifications reassigns _NotificationTempManager at once, so the loop ends
+                // with the first match.
                 StartCoroutine(setUpNotifications());
                 found = true;
+                break;
             }
         }
         // Stays false when no entry has the clicked id, e.g. after the content source changed.
@@ -165,6 +166,8 @@ public class qualatraNotification : MonoBehaviour
     /// </summary>
     IEnumerator setUpNotifications()
     {
+        // Clicks wait until this run has chosen and scheduled its list.
+        contentHasBeenSet = false;
         WWWForm form = new WWWForm();
         // Assigned before the wait so OnNotificationClickedWait never sees null once this has
         // started.
@@ -204,14 +207,15 @@ public class qualatraNotification : MonoBehaviour
             {
                 Debug.Log("KCB--QualatraNotification--- Getting URL: " + url);
             }
-            // Query pairs are forwarded as form fields; a pair without "=" makes t[1] throw.
+            // Query pairs are forwarded as form fields; a pair without "=" is sent with an empty
+            // value.
             string[] passed = getQuery.Split('&');
             foreach (string s in passed)
             {
                 string[] t = s.Split('=');
                 if (t[0] != string.Empty)
                 {
-                    form.AddField(t[0], t[1]);
+                    form.AddField(t[0], t.Length > 1 ? t[1] : string.Empty);
                 }
             }
             wb.retrieveText(url, form, 5f, 15f, true);
@@ -231,8 +235,8 @@ public class qualatraNotification : MonoBehaviour
         if (received == true && resultweb != string.Empty)
         {
             // Rejoins fields whose "_" separator starts a new line, so each notification's fields
-            // end up on one line.
-            resultweb = resultweb.Replace("\n_", "_");
+            // end up on one line, and ends the last line with a newline too.
+            resultweb = resultweb.Replace("\n_", "_") + "\n";
             if (debugOn == true)
             {
                 Debug.Log("KCB--QualatraNotification--- resultweb: " + resultweb);
@@ -247,8 +251,7 @@ public class qualatraNotification : MonoBehaviour
                     break;
                 }
                 string notificationVal = resultweb.Substring(resultweb.IndexOf("//notification content " + i + ":"));
-                // Cuts at the first newline after the marker; if the last block has no trailing
-                // newline, IndexOf returns -1 and Remove throws.
+                // Cuts at the first newline after the marker.
                 notificationVal = notificationVal.Remove(notificationVal.IndexOf("\n"));
                 if (debugOn == true)
                 {
@@ -406,7 +409,7 @@ public class qualatraNotification : MonoBehaviour
         if (notificationContentInfoTuple[0] == "id")
         {
             // int, bool and float values use Parse, which throws on malformed text and aborts the
-            // rest of the setup.
+            // rest of the setup; floats are read with a decimal point whatever the device's locale.
             _NotificationServer[id].id = int.Parse(notificationContentInfoTuple[1]);
         }
         if (notificationContentInfoTuple[0] == "title")
@@ -510,7 +513,7 @@ public class qualatraNotification : MonoBehaviour
         }
         if (notificationContentInfoTuple[0] == "timeSeconds")
         {
-            _NotificationServer[id].timeSeconds = float.Parse(notificationContentInfoTuple[1]);
+            _NotificationServer[id].timeSeconds = float.Parse(notificationContentInfoTuple[1], System.Globalization.CultureInfo.InvariantCulture);
         }
         if (notificationContentInfoTuple[0] == "appearTime")
         {
@@ -642,8 +645,8 @@ public class qualatraNotification : MonoBehaviour
                 if (t[0] != string.Empty)
                 {
                     // Query fields are appended after the fixed ones, so a query key with the same
-                    // short name is sent twice.
-                    form.AddField(t[0], t[1]);
+                    // short name is sent twice; a pair without "=" is sent with an empty value.
+                    form.AddField(t[0], t.Length > 1 ? t[1] : string.Empty);
                 }
             }
             if (debugOn == true)
@@ -652,6 +655,7 @@ public class qualatraNotification : MonoBehaviour
             }
             WWW download = new WWW(url, form);
             yield return download;
+            download.Dispose();
         }
     }
 }

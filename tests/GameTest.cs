@@ -67,10 +67,11 @@ public abstract class GameTest : IDisposable
         return Find(name).GetComponent<T>();
     }
 
-    /// <summary>The notification content that the server hands out for the example's build id.</summary>
+    /// <summary>The notification content that the server hands out for the example's build id, one line a block,
+    /// the last with no newline after it.</summary>
     protected static void Content(params string[] blocks)
     {
-        File.WriteAllText(notificationFile, string.Concat(blocks.Select(b => b + "\n")));
+        File.WriteAllText(notificationFile, string.Join("\n", blocks));
     }
 
     /// <summary>The Java calls made to a method, in order.</summary>

@@ -127,6 +127,17 @@ public class NotificationTests : GameTest
         Assert.False(Notifications.notificationReceivedAndElaborated);
         Assert.Equal(0, Notifications.clickedId);
         Assert.DoesNotContain("ni=99", Output);
+        Assert.Single(Java("cancelAllScheduledNotifications"));
+    }
+
+    [Fact]
+    public void EachTapOnADefaultIsCountedOnce()
+    {
+        // No id in the first block: the defaults are used, while server slot 2 holds id 1.
+        Content("//notification content 1:_title=None", "//notification content 2:_id=1_timeSeconds=60_appearTime=Allways_showtimes=0");
+        Run("load PrePostAd", "seconds 1", "load Salon", "tap 1", "tap 2", "seconds 1");
+        Assert.Equal(1, PlayerPrefs.GetInt("QualatraNotificationClicked1"));
+        Assert.Equal(1, PlayerPrefs.GetInt("QualatraNotificationClicked2"));
     }
 
     [Fact]

@@ -257,6 +257,10 @@ public class SalonTests : GameTest
         Assert.Equal(Color.red, Get<Renderer>("Tiara").material.color);
         Run("call Menu SetRender Tiara 3 10 1,0,0,1");
         Assert.False(Get<Renderer>("Tiara").enabled);
+        // Remove on a slot that is already empty.
+        int before = Output.Length;
+        Run("call Menu SetRender Earrings 2 10", "call Menu SetRender Tiara 3 10 1,0,0,1", "call Menu SetRender Tiara tiara_gold tiara_normal 0 10");
+        Assert.DoesNotContain("[exception]", Output.Substring(before));
     }
 
     [Fact]

@@ -24,7 +24,7 @@ namespace EvroNix
         {
 
 
-            if (KCNetwork.KCOnline())
+            if (KCNetwork.KCOnline() && GameObject.Find("_KC Global Variable - do not destroy"))
             {
 
 		        var t = Time.realtimeSinceStartup + 7;
@@ -38,8 +38,8 @@ namespace EvroNix
                 string game = GameObject.Find("_KC Global Variable - do not destroy").GetComponent<GlobalVariables>().global_app_name;
                 string version = GameObject.Find("_KC Global Variable - do not destroy").GetComponent<GlobalVariables>().global_app_build_id;
 
-                // For example, "a=1&own_apps=x&=z&b=2" sends a=1 and b=2. own_apps and any pair
-                // with an empty key are left out.
+                // For example, "a=1&own_apps=x&=z&b=2&c" sends a=1, b=2 and an empty c. own_apps and
+                // any pair with an empty key are left out.
                 string[] sSplit = queryString.Split(new char[] { '&' });
 
                 foreach (var sQuery in sSplit)
@@ -48,7 +48,7 @@ namespace EvroNix
 
                     if (tempString[0] != string.Empty && tempString[0] != "own_apps")
                     {
-                        form.AddField(tempString[0], tempString[1]);
+                        form.AddField(tempString[0], tempString.Length > 1 ? tempString[1] : string.Empty);
                     }
 
 

@@ -69,6 +69,8 @@ public struct jvalue
 public static class AndroidJNIHelper
 {
     public static jvalue[] CreateJNIArgArray(object[] args) => args.Select(a => new jvalue { m_Value = a }).ToArray();
+    // The stand-in's argument arrays hold no Java references: nothing to release.
+    public static void DeleteJNIArgArray(object[] args, jvalue[] jniArgs) { }
 }
 
 public static class AndroidJNI
@@ -90,4 +92,7 @@ public static class AndroidJNI
             s_Methods.TryGetValue(methodID, out string m) ? m : "?", args.Select(v => v.m_Value).ToArray());
         return IntPtr.Zero;
     }
+
+    // The stand-in makes no Java references: nothing to release.
+    public static void DeleteLocalRef(IntPtr obj) { }
 }

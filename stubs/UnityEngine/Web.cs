@@ -61,6 +61,9 @@ public class WWW
         Host.Print("[http] " + (form == null ? "GET " : "POST ") + url + " -> " + status);
     }
 
+    // The request holds nothing once the constructor returns: nothing to release.
+    public void Dispose() { }
+
     static HttpClient Client(bool loopback) => loopback
         ? s_Local ?? (s_Local = new HttpClient(new SocketsHttpHandler { UseProxy = false }) { Timeout = TimeSpan.FromSeconds(15) })
         : s_Web ?? (s_Web = new HttpClient { Timeout = TimeSpan.FromSeconds(15) });
