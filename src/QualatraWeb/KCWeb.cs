@@ -48,6 +48,7 @@ namespace QualatraWeb
             }
             if (!www.isDone)
             {
+                www.Dispose();
                 www = sendForm ? new WWW(url, form) : new WWW(url);
                 while (!www.isDone && Time.realtimeSinceStartup < start + maxTime)
                 {
@@ -63,6 +64,7 @@ namespace QualatraWeb
             {
                 error = "timeout";
             }
+            www.Dispose();
             status = true;
         }
 
