@@ -27,8 +27,6 @@ namespace EvroNix
             if (KCNetwork.KCOnline() && GameObject.Find("_KC Global Variable - do not destroy"))
             {
 
-		        var t = Time.realtimeSinceStartup + 7;
-
                 string url = "https://android.adgate.example/android/ad/pread/age_gate.pl";
 
                 WWWForm form = new WWWForm();
@@ -54,8 +52,8 @@ namespace EvroNix
 
                 }
 
-                var fwww = KCWeb.Instance;
-                fwww.retrieveText(url, form, 5f, 15f, true);
+                var web = KCWeb.Instance;
+                web.retrieveText(url, form, 5f, 15f, true);
 
                 // Checks once per frame until the request's status turns true, then releases the
                 // shared KCWeb instance. The coroutine belongs to this component, so disabling it
@@ -63,11 +61,11 @@ namespace EvroNix
                 do
                 {
                     yield return null;
-                    if (fwww.status) break; 
+                    if (web.status) break; 
                 } while (true);
 
 
-                fwww.destroyInstance();
+                web.destroyInstance();
 
             }
         }
