@@ -29,7 +29,7 @@ public class CreateObjects : MonoBehaviour
             for (int i = 0; i < howManyDrawCalls; i++)
             {
                 //create objects with random positions
-                GameObject box = (GameObject.CreatePrimitive(PrimitiveType.Cube));
+                GameObject box = GameObject.CreatePrimitive(PrimitiveType.Cube);
                 box.transform.parent = this.transform;
                 box.transform.position = new Vector3(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f));
                 // Negative scales are possible, which mirrors a cube.
@@ -44,7 +44,7 @@ public class CreateObjects : MonoBehaviour
             {
                 if (go != null)
                 {
-                GameObject goi = (GameObject)Instantiate(go);
+                GameObject goi = Instantiate(go);
                     goi.transform.parent = this.transform;
                 }
             }
