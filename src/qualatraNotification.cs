@@ -401,10 +401,10 @@ public class qualatraNotification : MonoBehaviour
     /// Applies one "name=value" field to server slot id-1; the slot and its passedValues array need
     /// at least five entries set up in the inspector, or the index is out of range.
     /// </summary>
-    private void elaborateContent(int id, string myNot)
+    private void elaborateContent(int id, string notificationDataInfo)
     {
         id--;
-        string[] notificationContentInfoTuple = myNot.Split(new string[] { "=" }, System.StringSplitOptions.None);
+        string[] notificationContentInfoTuple = notificationDataInfo.Split(new string[] { "=" }, System.StringSplitOptions.None);
 
         if (notificationContentInfoTuple[0] == "id")
         {
@@ -414,11 +414,11 @@ public class qualatraNotification : MonoBehaviour
         }
         if (notificationContentInfoTuple[0] == "title")
         {
-            _NotificationServer[id].title = (notificationContentInfoTuple[1]).Replace("\"", string.Empty);
+            _NotificationServer[id].title = notificationContentInfoTuple[1].Replace("\"", string.Empty);
         }
         if (notificationContentInfoTuple[0] == "text")
         {
-            _NotificationServer[id].text = (notificationContentInfoTuple[1]).Replace("\"", string.Empty);
+            _NotificationServer[id].text = notificationContentInfoTuple[1].Replace("\"", string.Empty);
         }
         if (notificationContentInfoTuple[0] == "smallIcon")
         {
@@ -429,7 +429,7 @@ public class qualatraNotification : MonoBehaviour
             }
             else
             {
-                _NotificationServer[id].smallIcon = (notificationContentInfoTuple[1]);
+                _NotificationServer[id].smallIcon = notificationContentInfoTuple[1];
             }
         }
         if (notificationContentInfoTuple[0] == "largeIconUrl")
@@ -440,7 +440,7 @@ public class qualatraNotification : MonoBehaviour
             }
             else
             {
-                _NotificationServer[id].largeIconUrl = (notificationContentInfoTuple[1]);
+                _NotificationServer[id].largeIconUrl = notificationContentInfoTuple[1];
             }
         }
         if (notificationContentInfoTuple[0] == "enableLight")
@@ -459,7 +459,7 @@ public class qualatraNotification : MonoBehaviour
             }
             else
             {
-                _NotificationServer[id].soundUrl = (notificationContentInfoTuple[1]);
+                _NotificationServer[id].soundUrl = notificationContentInfoTuple[1];
             }
         }
         if (notificationContentInfoTuple[0] == "enableVibrate")
@@ -519,25 +519,25 @@ public class qualatraNotification : MonoBehaviour
         {
             // Values are compared with the enum names; an unknown name keeps the previous
             // appearTime.
-            if (notificationContentInfoTuple[1] == qualatraNotification.timetype.Allways.ToString())
+            if (notificationContentInfoTuple[1] == timetype.Allways.ToString())
             {
-                _NotificationServer[id].appearTime = qualatraNotification.timetype.Allways;
+                _NotificationServer[id].appearTime = timetype.Allways;
             }
-            if (notificationContentInfoTuple[1] == qualatraNotification.timetype.Day.ToString())
+            if (notificationContentInfoTuple[1] == timetype.Day.ToString())
             {
-                _NotificationServer[id].appearTime = qualatraNotification.timetype.Day;
+                _NotificationServer[id].appearTime = timetype.Day;
             }
-            if (notificationContentInfoTuple[1] == qualatraNotification.timetype.Evening.ToString())
+            if (notificationContentInfoTuple[1] == timetype.Evening.ToString())
             {
-                _NotificationServer[id].appearTime = qualatraNotification.timetype.Evening;
+                _NotificationServer[id].appearTime = timetype.Evening;
             }
-            if (notificationContentInfoTuple[1] == qualatraNotification.timetype.Morning.ToString())
+            if (notificationContentInfoTuple[1] == timetype.Morning.ToString())
             {
-                _NotificationServer[id].appearTime = qualatraNotification.timetype.Morning;
+                _NotificationServer[id].appearTime = timetype.Morning;
             }
-            if (notificationContentInfoTuple[1] == qualatraNotification.timetype.Night.ToString())
+            if (notificationContentInfoTuple[1] == timetype.Night.ToString())
             {
-                _NotificationServer[id].appearTime = qualatraNotification.timetype.Night;
+                _NotificationServer[id].appearTime = timetype.Night;
             }
         }
         if (notificationContentInfoTuple[0] == "showtimes")
@@ -637,7 +637,7 @@ public class qualatraNotification : MonoBehaviour
             form.AddField("st", show_times);
             // Local time is sent as zero-padded HH:MM, e.g. 09:05.
             form.AddField("lt", System.DateTime.Now.Hour.ToString("0#") + ":" + System.DateTime.Now.Minute.ToString("0#"));
-            string[] passedValues = (getQuery).Split('&');
+            string[] passedValues = getQuery.Split('&');
 
             foreach (string s in passedValues)
             {
