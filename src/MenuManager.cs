@@ -483,145 +483,145 @@ public class MenuManager : MonoBehaviour
 		// never while one is already running. isSpeaking is cleared by SpeakDelay once the clip
 		// length has passed.
 		int ask = UnityEngine.Random.Range(0, 24);
-		String aux = String.Empty;
+		String animationName = String.Empty;
 		if (!isSpeaking && (ask < 5) && (reaction < 24))
 		{
 			switch (reaction)
 			{
 				case 0:
 				anim.CrossFade("Kiss", 0.3f);
-				aux = "Kiss";
+				animationName = "Kiss";
                 GetComponent<AudioSource>().PlayOneShot(animSounds[reaction], 1);
 				break;
 				case 2:
 				anim.CrossFade("Cool", 0.3f);
-				aux = "Cool";
+				animationName = "Cool";
                 GetComponent<AudioSource>().PlayOneShot(animSounds[reaction], 1);
 				break;
 				case 3:
 				anim.CrossFade("Cool", 0.3f);
-				aux = "Cool";
+				animationName = "Cool";
                 GetComponent<AudioSource>().PlayOneShot(animSounds[reaction], 1);
 				break;
 				case 4:
 				anim.CrossFade("Cool", 0.3f);
-				aux = "Cool";
+				animationName = "Cool";
                 GetComponent<AudioSource>().PlayOneShot(animSounds[reaction], 1);
 				break;
 				case 5:
 				anim.CrossFade("Cool", 0.3f);
-				aux = "Cool";
+				animationName = "Cool";
                 GetComponent<AudioSource>().PlayOneShot(animSounds[reaction], 1);
 				break;
 				case 6:
 				anim.CrossFade("Cool", 0.3f);
-				aux = "Cool";
+				animationName = "Cool";
                 GetComponent<AudioSource>().PlayOneShot(animSounds[reaction], 1);
 				break;
 				case 7:
 				anim.CrossFade("Say", 0.3f);
-				aux = "Say";
+				animationName = "Say";
                 GetComponent<AudioSource>().PlayOneShot(animSounds[reaction], 1);
 				break;
 				case 8:
 				anim.CrossFade("Say", 0.3f);
-				aux = "Say";
+				animationName = "Say";
                 GetComponent<AudioSource>().PlayOneShot(animSounds[reaction], 1);
 				break;
 				case 9:
 				anim.CrossFade("Say", 0.3f);
-				aux = "Say";
+				animationName = "Say";
                 GetComponent<AudioSource>().PlayOneShot(animSounds[reaction], 1);
 				break;
 				case 10:
 				anim.CrossFade("Say", 0.3f);
-				aux = "Say";
+				animationName = "Say";
                 GetComponent<AudioSource>().PlayOneShot(animSounds[reaction], 1);
 				break;
 				case 11:
 				anim.CrossFade("Say", 0.3f);
-				aux = "Say";
+				animationName = "Say";
                 GetComponent<AudioSource>().PlayOneShot(animSounds[reaction], 1);
 				break;
 				case 12:
 				anim.CrossFade("Say", 0.3f);
-				aux = "Say";
+				animationName = "Say";
                 GetComponent<AudioSource>().PlayOneShot(animSounds[reaction], 1);
 				break;
 				case 13:
 				anim.CrossFade("Say", 0.3f);
-				aux = "Say";
+				animationName = "Say";
                 GetComponent<AudioSource>().PlayOneShot(animSounds[reaction], 1);
 				break;
 				case 14:
 				anim.CrossFade("Say", 0.3f);
-				aux = "Say";
+				animationName = "Say";
                 GetComponent<AudioSource>().PlayOneShot(animSounds[reaction], 1);
 				break;
 				case 15:
 				anim.CrossFade("Say", 0.3f);
-				aux = "Say";
+				animationName = "Say";
                 GetComponent<AudioSource>().PlayOneShot(animSounds[reaction], 1);
 				break;
 				case 16:
 				anim.CrossFade("Say", 0.3f);
-				aux = "Say";
+				animationName = "Say";
                 GetComponent<AudioSource>().PlayOneShot(animSounds[reaction], 1);
 				break;
 				case 17:
 				anim.CrossFade("Say", 0.3f);
-				aux = "Say";
+				animationName = "Say";
                 GetComponent<AudioSource>().PlayOneShot(animSounds[reaction], 1);
 				break;
 				case 18:
 				anim.CrossFade("Say", 0.3f);
-				aux = "Say";
+				animationName = "Say";
                 GetComponent<AudioSource>().PlayOneShot(animSounds[reaction], 1);
 				break;
 				case 19:
 				anim.CrossFade("Say", 0.3f);
-				aux = "Say";
+				animationName = "Say";
                 GetComponent<AudioSource>().PlayOneShot(animSounds[reaction], 1);
 				break;
 				case 20:
 				anim.CrossFade("Say", 0.3f);
-				aux = "Say";
+				animationName = "Say";
                 GetComponent<AudioSource>().PlayOneShot(animSounds[reaction], 1);
 				break;
 				case 21:
 				anim.CrossFade("Say", 0.3f);
-				aux = "Say";
+				animationName = "Say";
                 GetComponent<AudioSource>().PlayOneShot(animSounds[reaction], 1);
 				break;
 				case 22:
 				anim.CrossFade("Say", 0.3f);
-				aux = "Say";
+				animationName = "Say";
                 GetComponent<AudioSource>().PlayOneShot(animSounds[reaction], 1);
 				break;
 				case 23:
 				anim.CrossFade("Say", 0.3f);
-				aux = "Say";
+				animationName = "Say";
                 GetComponent<AudioSource>().PlayOneShot(animSounds[reaction], 1);
 				break;
 				case 24:
 				anim.CrossFade("Say", 0.3f);
-				aux = "Say";
+				animationName = "Say";
                 GetComponent<AudioSource>().PlayOneShot(animSounds[reaction], 1);
 				break;
 			}
 			isSpeaking = true;
 			// Started by name, and it re-enables the mic on step 6 when the speech ends.
-			StartCoroutine("SpeakDelay", anim[aux].length);
-			StartCoroutine(ReturnIdle(anim[aux].length));
+			StartCoroutine("SpeakDelay", anim[animationName].length);
+			StartCoroutine(ReturnIdle(anim[animationName].length));
 		}
-		else if ((reaction == 24))
+		else if (reaction == 24)
 		{
 			anim.CrossFade("Say", 0.3f);
-			aux = "Say";
+			animationName = "Say";
             GetComponent<AudioSource>().PlayOneShot(animSounds[reaction], 1);
 			isSpeaking = true;
-			StartCoroutine("SpeakDelay", anim[aux].length);
-			StartCoroutine(ReturnIdle(anim[aux].length));
+			StartCoroutine("SpeakDelay", anim[animationName].length);
+			StartCoroutine(ReturnIdle(anim[animationName].length));
 		}
 	}
 
