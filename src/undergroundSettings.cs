@@ -49,29 +49,29 @@ public class undergroundSettings : MonoBehaviour
                 {
                     if (playerPrefSettings[i].usedValue == valuetype.String)
                     {
-                        string a = string.Empty;
+                        string stored = string.Empty;
                         // With addValue, the stored string is appended after stringValue: "ab" and
                         // a stored "cd" give "abcd".
-                        if (playerPrefSettings[i].addValue) { a = PlayerPrefs.GetString(playerPrefSettings[i].name, string.Empty); }
-                        PlayerPrefs.SetString(playerPrefSettings[i].name, playerPrefSettings[i].stringValue + a);
+                        if (playerPrefSettings[i].addValue) { stored = PlayerPrefs.GetString(playerPrefSettings[i].name, string.Empty); }
+                        PlayerPrefs.SetString(playerPrefSettings[i].name, playerPrefSettings[i].stringValue + stored);
                         if (debugOn) { Debug.Log("Underground Settings (String): " + PlayerPrefs.GetString(playerPrefSettings[i].name)); }
                     }
 
                     if (playerPrefSettings[i].usedValue == valuetype.Float)
                     {
 
-                        float a = 0;
-                        if (playerPrefSettings[i].addValue) { a = PlayerPrefs.GetFloat(playerPrefSettings[i].name, 0); }
-                        PlayerPrefs.SetFloat(playerPrefSettings[i].name, playerPrefSettings[i].floatValue + a);
+                        float stored = 0;
+                        if (playerPrefSettings[i].addValue) { stored = PlayerPrefs.GetFloat(playerPrefSettings[i].name, 0); }
+                        PlayerPrefs.SetFloat(playerPrefSettings[i].name, playerPrefSettings[i].floatValue + stored);
                         if (debugOn) { Debug.Log("Underground Settings (Float): " + PlayerPrefs.GetFloat(playerPrefSettings[i].name)); }
                     }
                     if (playerPrefSettings[i].usedValue == valuetype.Integer)
                     {
-                        int a = 0;
+                        int stored = 0;
                         // With addValue, the numbers add: intValue 50 and a stored 20 give 70.
                         // Without it, the stored value is replaced.
-                        if (playerPrefSettings[i].addValue) { a = PlayerPrefs.GetInt(playerPrefSettings[i].name, 0); }
-                        PlayerPrefs.SetInt(playerPrefSettings[i].name, playerPrefSettings[i].intValue + a);
+                        if (playerPrefSettings[i].addValue) { stored = PlayerPrefs.GetInt(playerPrefSettings[i].name, 0); }
+                        PlayerPrefs.SetInt(playerPrefSettings[i].name, playerPrefSettings[i].intValue + stored);
                         if (debugOn) { Debug.Log("Underground Settings (Int):" + PlayerPrefs.GetInt(playerPrefSettings[i].name)); }
                     }
                 }
